@@ -4,23 +4,23 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
-static class Program {
+public static class Program {
     const float Frame = 1 / 60f;
 
-    static T Make<T> (string tag, bool active = true) where T : Component {
+    public static T Make<T> (string tag, bool active = true) where T : Component {
         GameObject gameObject = new GameObject(tag) { tag = tag };
         gameObject.SetActive(active);
         return gameObject.GetComponent<T>() ?? gameObject.AddComponent<T>();
     }
 
     // Cars are 3 long, shorter than the 4 within which police engage.
-    static T Car<T> (T car, bool isKinematic) where T : Component {
+    public static T Car<T> (T car, bool isKinematic) where T : Component {
         car.gameObject.AddComponent<Rigidbody>().isKinematic = isKinematic;
         car.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.6f, 1.4f, 3);
         return car;
     }
 
-    static GameObject[] Traffic (bool isPolice, GameObject explosion) {
+    public static GameObject[] Traffic (bool isPolice, GameObject explosion) {
         Vehicle car = Car(Make<Vehicle>("Car", false), false);
         // Slower than the player, so that it can be caught.
         (car.speedVertical, car.isPolice, car.particleExplosion) = (3, isPolice, explosion);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 // The engine stand-in's scene is static, so tests run one at a time, each on a new scene.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,21 +19,9 @@ public class GameTests {
         Console.SetOut(output);
         controller = Make<GameController>("GameController");
         controller.introDuration = 0;
-        player = Body(Make<PlayerCharater>("Player"), true);
+        player = Car(Make<PlayerCharater>("Player"), true);
         player.particleExplosion = explosion = Make<Transform>("Explosion", false).gameObject;
         Make<Camera>("MainCamera").transform.position = new Vector3(0, 6, -8);
-    }
-
-    static T Make<T> (string tag, bool active = true) where T : Component {
-        GameObject gameObject = new GameObject(tag) { tag = tag };
-        gameObject.SetActive(active);
-        return gameObject.GetComponent<T>() ?? gameObject.AddComponent<T>();
-    }
-
-    static T Body<T> (T car, bool isKinematic) where T : Component {
-        car.gameObject.AddComponent<Rigidbody>().isKinematic = isKinematic;
-        car.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.6f, 1.4f, 3);
-        return car;
     }
 
     static void Drive (float seconds, float axis = 0) {
@@ -46,10 +35,11 @@ public class GameTests {
             Host.Step(Frame);
     }
 
+    // The start's traffic car, at the given speed.
     GameObject Prefab (float speed = 3, bool isPolice = false) {
-        Vehicle car = Body(Make<Vehicle>("Car", false), false);
-        (car.speedVertical, car.isPolice, car.particleExplosion) = (speed, isPolice, explosion);
-        return car.gameObject;
+        GameObject car = Traffic(isPolice, explosion)[0];
+        car.GetComponent<Vehicle>().speedVertical = speed;
+        return car;
     }
 
     T Spawner<T> (float distance) where T : MBFenveno {
