@@ -102,7 +102,7 @@ public class PlayerCharater : MBFenveno {
     /// </summary>
     private IEnumerator DecreasePlayerSpeed () {
         while (speedVertical > 0) {
-            speedVertical -= 0.003f * Time.deltaTime;
+            speedVertical -= 0.003f;
             yield return new WaitForEndOfFrame ();
         }
         GetGameControllerScript ().PlayerDeath ();

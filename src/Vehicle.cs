@@ -125,8 +125,8 @@ public partial class Vehicle : MBFenveno {
             if (GetThisTransform().position.z + 10 < GetPlayerTransform().position.z) {
                 ObjectPoolController.Destroy(gameObject);
             }
-        } else {
-            // Until engaged, police stay slightly faster than the player to catch up.
+        } else if (startTime + pursueDuration >= Time.realtimeSinceStartup) {
+            // Until engaged or given up, police stay slightly faster than the player to catch up.
             speedVertical = GetScriptPlayerCharater().speedVertical + 0.5f;
             speedHorizontal = GetScriptPlayerCharater().speedHorizontal + 0.2f;
         }

@@ -108,8 +108,10 @@ public class GameTests {
     public void EmptyTankSlowsThePlayerAndEndsTheRun () {
         Drive(Frame);
         Assert.Equal(99.97f, player.gas, 4);
-        (player.gas, player.speedVertical) = (0.01f, 0.0001f);
-        Drive(0.1f);
+        player.gas = 0.01f;
+        Drive(20);
+        Assert.False(controller.gameOver);
+        Drive(3);
         Assert.True(player.speedVertical <= 0);
         Assert.True(controller.gameOver);
     }
