@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public partial class Vehicle : MBFenveno {
@@ -17,8 +16,8 @@ public partial class Vehicle : MBFenveno {
             InitPolice();
         else {
 			// About half of the normal cars honk once, 1 to 3 seconds later.
-			if (UnityEngine.Random.Range (0, 100) > 50) {
-				this.Invoke ("Buzinar", UnityEngine.Random.Range (1, 4));
+			if (Random.Range (0, 100) > 50) {
+				Invoke ("Buzinar", Random.Range (1, 4));
 			}
         }
     }
